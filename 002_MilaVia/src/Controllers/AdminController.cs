@@ -18,7 +18,7 @@ namespace MilaVia.Controllers
     [HandleError]
     public class AdminController : Controller
     {
-        private MilaViaDBDataContext MilaViaDBDataContext = new MilaViaDBDataContext();
+        private Models.MilaViaDBDataContext MilaViaDBDataContext = new Models.MilaViaDBDataContext();
         private PassWordHelper psHelper = PassWordHelper.Instance;
 
 

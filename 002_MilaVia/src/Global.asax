@@ -1,0 +1,1 @@
+<%@ Application Inherits="MilaVia.MvcApplication" Language="C#" %>

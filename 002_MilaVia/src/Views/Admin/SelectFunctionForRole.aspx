@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="System.Web.Mvc.ViewPage" %>
+<% Html.RenderPartial("FunctionTree"); %>
