@@ -50,7 +50,7 @@ namespace MilaVia.WebServices
         /// </summary>
         /// <param name="UserID">用户ID</param>
         /// <param name="RoleID">角色ID</param>
-        [WebMethod]
+        [WebMethod(MessageName = "GetMzTVForUserAndRole")]
         public string GetMzTVForUser(string UserID, string RoleID)
         {
             string ss = "";
@@ -146,6 +146,7 @@ namespace MilaVia.WebServices
             }
 
             dt.Dispose();
+            table.AcceptChanges();
             return table;
         }
 

@@ -30,6 +30,7 @@ namespace MilaVia.Views.Account
                 BindGrid();
                 BindUser();
                 BindSite();
+                BindTree();
             }                 
         }
 
