@@ -4,4 +4,3 @@ top=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 data="$top/.data"
 DB_PORT=${DB_PORT:-3316}
 SITE_PORT=${SITE_PORT:-8080}
-SMTP_PORT=${SMTP_PORT:-2525}
