@@ -75,6 +75,8 @@ namespace MilaVia.Tests
             SetUserFunction(id, 6, false);
             Assert.Equal(new[] { "tree.nodes[\"0_5\"] = \"text:信息发布;\"", "tree.nodes[\"5_7\"] = \"text:公告管理;\"" },
                 Nodes(site.Get("/Admin/SelectFunctionForUser/" + Site.Enc("tree1"))));
+            Assert.Equal(new[] { "tree.nodes[\"0_1\"] = \"text:系统管理;\"", "tree.nodes[\"1_2\"] = \"text:用户管理;\"", "tree.nodes[\"1_3\"] = \"text:角色管理;\"", "tree.nodes[\"5_7\"] = \"text:公告管理;\"" },
+                Service("SrvFunction.asmx/GetMzTVForUserAndRole", "UserID", id, "RoleID", "6d1f0c2e-0a4b-4c1e-9a51-000000000001"));
             Assert.Contains("function MzTreeView(", site.Get("/Scripts/MzTreeView.js"));
         }
 
@@ -97,7 +99,7 @@ namespace MilaVia.Tests
             Assert.Equal(user, Service("SrvFunction.asmx/GetMzTVForUserAndRole", "UserID", id, "RoleID", "6d1f0c2e-0a4b-4c1e-9a51-000000000002"));
         }
 
-        /// <summary>The form's fields as a browser would post them, with the event named.</summary>
+        /// <summary>The form's fields as a browser would post them, with the event named; an extra field whose value is null is left out.</summary>
         private string PostBack(string page, string target, params string[] extra)
         {
             Dictionary<string, string> form = new Dictionary<string, string>();
@@ -107,7 +109,8 @@ namespace MilaVia.Tests
                 form[m.Groups[1].Value + m.Groups[2].Value] = "on";
             form["__EVENTTARGET"] = target.Split('|')[0];
             form["__EVENTARGUMENT"] = target.Contains("|") ? target.Split('|')[1] : "";
-            for (int i = 0; i < extra.Length; i += 2) form[extra[i]] = extra[i + 1];
+            for (int i = 0; i < extra.Length; i += 2)
+                if (extra[i + 1] == null) form.Remove(extra[i]); else form[extra[i]] = extra[i + 1];
             string answer = site.Post(IFunction, form);
             Assert.Equal(HttpStatusCode.OK, site.LastResponse.StatusCode);
             return answer;
@@ -134,6 +137,24 @@ namespace MilaVia.Tests
             return Regex.Match(page, "__doPostBack\\(&#39;(" + grid + "\\$ctl\\d+\\$" + button + ")&#39;").Groups[1].Value;
         }
 
+        /// <summary>Pages the grid with its drop-down until the named row shows, then chooses that row.</summary>
+        private string Choose(string page, string grid, string name)
+        {
+            string select = "(" + grid + ")&#39;,&#39;(Select\\$\\d+)&#39;\\)\">选择</a></td><td>(?:<input[^>]*/></td><td>)?" + Regex.Escape(name) + "</td>";
+            for (int number = 1; !Regex.IsMatch(page, select) && number < 10; number++)
+            {
+                string list = Regex.Match(page, "<select name=\"(" + grid + "\\$[^\"]*PageDropDownList)\"").Groups[1].Value;
+                page = PostBack(page, list, list, number.ToString());
+            }
+            return PostBack(page, Regex.Match(page, select).Result("$1|$2"));
+        }
+
+        /// <summary>The form field of the function tree's check box with the given text.</summary>
+        private static string TreeBox(string page, string text)
+        {
+            return Regex.Match(page, "name=\"(TreeView1_cs_[0-9_]+)\" type=\"checkbox\"( checked=\"checked\")? /><a [^>]*>" + text + "</a>").Groups[1].Value;
+        }
+
         private static List<string> RoleFunctions(string role)
         {
             return Sql("Select funName from SY_Function f join SY_FunctionInRole r on r.funID=f.funID join aspnet_Roles o on o.RoleId=r.RoleID where o.RoleName=@p0 order by f.parentID, f.sequence", role)
@@ -149,10 +170,10 @@ namespace MilaVia.Tests
             Dictionary<string, bool> shown = ShownUsers(page);
             string first = shown.Keys.First();
             string role = (string)Sql("Select RoleName from aspnet_Roles o join aspnet_UsersInRoles ur on ur.RoleId=o.RoleId where ur.UserId=@p0", UserId(first)).Rows[0][0];
-            string select = "(CustomersGridView)&#39;,&#39;(Select\\$\\d+)&#39;\\)\">选择</a></td><td>" + Regex.Escape(role) + "</td>";
-            while (!Regex.IsMatch(page, select))
-                page = PostBack(page, Link(page, "CustomersGridView", "linkBtnNext"));
-            page = PostBack(page, Regex.Match(page, select).Result("$1|$2"));
+            string other = role == "管理员" ? "vip用户" : "管理员";
+            page = Choose(page, "CustomersGridView", other);
+            Assert.Equal(RoleFunctions(other), TickedFunctions(page));
+            page = Choose(page, "CustomersGridView", role);
             List<string> functions = RoleFunctions(role);
             Assert.Equal(functions, TickedFunctions(page));
             foreach (KeyValuePair<string, bool> user in ShownUsers(page))
@@ -167,6 +188,26 @@ namespace MilaVia.Tests
             List<string> expected = functions.Skip(1).ToList();
             expected.Add("公告管理");
             Assert.Equal(expected.OrderBy(f => f), TickedFunctions(page).OrderBy(f => f));
+        }
+
+        [Fact]
+        public void IFunctionSavesTheTickedFunctionsOfARoleThenOfAUser()
+        {
+            site.Post("/Admin/CreateRole", "RoleName", "存权");
+            string page = Choose(site.Get(IFunction), "CustomersGridView", "存权");
+            Assert.Empty(TickedFunctions(page));
+            PostBack(page, "", TreeBox(page, "功能分类"), "on", TreeBox(page, "网站配置"), "on", TreeBox(page, "公告管理"), "on", "btnTreeUpdate", "保存功能权限");
+            Assert.Equal(new[] { "tree.nodes[\"1_4\"] = \"text:网站配置;\"", "tree.nodes[\"5_7\"] = \"text:公告管理;\"" }, Service("SrvFunction.asmx/GetMzTVForRoleName", "RoleName", "存权"));
+
+            site.CreateUser("saver1", "vip用户");
+            string id = UserId("saver1");
+            SetUserFunction(id, 7, true);
+            SetUserFunction(id, 6, false);
+            page = Choose(Choose(site.Get(IFunction), "CustomersGridView", "vip用户"), "UserGrid", "saver1");
+            Assert.Equal(new[] { "信息发布", "公告管理" }, TickedFunctions(page));
+            PostBack(page, "", TreeBox(page, "信息发布"), null, TreeBox(page, "公告管理"), null, TreeBox(page, "网站配置"), "on", TreeBox(page, "新闻管理"), "on",
+                "btnTreeUpdate", "保存功能权限");
+            Assert.Equal(new[] { "tree.nodes[\"5_6\"] = \"text:新闻管理;\"", "tree.nodes[\"1_4\"] = \"text:网站配置;\"" }, Service("SrvFunction.asmx/GetMzTVForUserName", "UserName", "saver1"));
         }
 
         [Fact]

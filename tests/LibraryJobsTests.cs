@@ -75,6 +75,11 @@ namespace MilaVia.Tests
             MembershipCreateStatus status;
             User.Instance.Add("setter1", "first1", "setter1@mail.test", new ProfileInfo("1", "2", "名", "公司", false, false, "址", "邮"), out status);
             Assert.Equal(MembershipCreateStatus.Success, status);
+            User.Instance.Add("setter1", "other9", "other@mail.test", new ProfileInfo("9", "9", "他名", "他", true, true, "他", "他"), out status);
+            Assert.Equal(MembershipCreateStatus.DuplicateUserName, status);
+            Assert.Equal("名", User.Instance.Get("setter1").ProfileInfo.RealityName);
+            User.Instance.Add("setter1", "other9", "other@mail.test", out status);
+            Assert.Equal(MembershipCreateStatus.DuplicateUserName, status);
             ProfileInfo profile = new ProfileInfo("m", "t", "新名", "c", true, true, "a", "p");
             User.Instance.Set(profile, "setter1", "set1@mail.test", Site.Enc("first1"), Site.Enc("second2"));
             UserInfo info = User.Instance.Get("setter1");

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using MilaVia.DB;
 using Xunit;
 
 namespace MilaVia.Tests
@@ -25,6 +27,11 @@ namespace MilaVia.Tests
             Assert.Equal("删除角色成功", Site.Message(site.Get("/Admin/DeleteRole/" + Site.Enc("访客"))));
             Assert.DoesNotContain(">访客</a>", site.Get("/Admin/Role/0"));
             Assert.Contains("<span class=\"current\">编辑</span>", site.Get("/Admin/Role/" + Site.Enc("编辑")));
+
+            int count = Convert.ToInt32(AdoHelper.Instance.ExecuteScalar("Select count(*) from aspnet_Roles"));
+            CreateRole("");
+            Assert.Equal(count, Convert.ToInt32(AdoHelper.Instance.ExecuteScalar("Select count(*) from aspnet_Roles")));
+            Assert.Contains(">编辑</a>", site.Get("/Admin/Role/0"));
         }
 
         [Fact]

@@ -44,7 +44,7 @@ namespace MilaVia.Tests
         {
             int before = UserCount();
             Assert.Equal("此用户已存在，请选择其它用户名!", Site.Message(site.CreateUser("admin", "vip用户", "other@mail.test")));
-            Assert.Equal("请选择用户类别!.", Site.Message(site.Post("/Admin/CreateUser", "UserName", "notype1", "PassWord", "secret1",
+            Assert.Equal("请选择用户类别!.", Site.Message(site.Post("/Admin/CreateUser", "UserName", "notype1", "UserType", "", "PassWord", "secret1",
                 "Email", "notype1@mail.test", "IsAudited", "false", "IsStoped", "false")));
             Assert.Equal("此Email已经存在,请选择其它Email!.", Site.Message(site.CreateUser("dupmail1", "vip用户", "admin@localhost")));
             Assert.Equal(before, UserCount());

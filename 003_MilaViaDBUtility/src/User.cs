@@ -63,6 +63,7 @@ namespace MilaVia.DBUtility
         {
             string passWordEncrypt = PassWordHelper.Instance.Encrypt_DES_String(passWord);
             MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt,email,passwordQuestion,passwordAnswer, isApprover,  out membershipCreateStatus);
+            if (membershipCreateStatus != MembershipCreateStatus.Success) return;
             Membership.UpdateUser(membershipUser);
         }
 
@@ -91,6 +92,7 @@ namespace MilaVia.DBUtility
         {
             string passWordEncrypt = PassWordHelper.Instance.Encrypt_DES_String(passWord);
             MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt, email, passwordQuestion, passwordAnswer, isApprover, out membershipCreateStatus);
+            if (membershipCreateStatus != MembershipCreateStatus.Success) return;
             Membership.UpdateUser(membershipUser);
             MilaVia.DBUtility.Profile.Instance.Add(userName, profileInfo);
         }

@@ -65,7 +65,7 @@ namespace MilaVia.Controllers
             }
 
 
-            if (UserType == null)
+            if (UserType == null || UserType == "")
             {
                 ModelState.AddModelError("_FORM", "请选择用户类别!.");
                 return View();

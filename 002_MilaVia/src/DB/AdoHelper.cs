@@ -50,5 +50,23 @@ namespace MilaVia.DB
                 return command.ExecuteScalar();
             }
         }
+
+        /// <summary>Runs a statement whose values are given in order as @p0, @p1, ...; gives the rows it affected.</summary>
+        public int ExecuteNonQuery(string sql, params object[] values)
+        {
+            using (DbConnection connection = Open())
+            using (DbCommand command = connection.CreateCommand())
+            {
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                {
+                    DbParameter parameter = command.CreateParameter();
+                    parameter.ParameterName = "@p" + i;
+                    parameter.Value = values[i];
+                    command.Parameters.Add(parameter);
+                }
+                return command.ExecuteNonQuery();
+            }
+        }
     }
 }

@@ -140,7 +140,8 @@ namespace MilaVia.WebServices
                     }
                     else
                     {
-                        table.Select("funID=" + dr["funID"].ToString())[0].Delete();
+                        foreach (DataRow row in table.Select("funID=" + dr["funID"].ToString()))
+                            row.Delete();
                     }
                 }
             }

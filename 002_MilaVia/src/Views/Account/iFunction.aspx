@@ -52,7 +52,7 @@
     <asp:ImageButton ID="btnTreecollapse" runat="server" AlternateText="折叠" />
     <asp:ImageButton ID="ImageButton1" runat="server" AlternateText="展开" />
     <asp:TreeView ID="TreeView1" runat="server" ShowCheckBoxes="All" />
-    <asp:Button ID="btnTreeUpdate" runat="server" Text="保存功能权限" />
+    <asp:Button ID="btnTreeUpdate" runat="server" Text="保存功能权限" OnClick="btnTreeUpdate_Click" />
     <asp:Panel ID="panelFunctionDetail" runat="server">
         <p>编号: <asp:TextBox ID="txtFunctionID" runat="server" /></p>
         <p>名称: <asp:TextBox ID="txtFunctionName" runat="server" /></p>

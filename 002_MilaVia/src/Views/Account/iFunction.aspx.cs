@@ -189,7 +189,7 @@ namespace MilaVia.Views.Account
 
 
         /// <summary>
-        /// Only sets ticks; a node ticked before stays ticked if the role lacks that function.
+        /// Each node is ticked if the role has that function and unticked if it lacks it.
         /// </summary>
         private void BindTree_Role(string RoleID)
         {
@@ -198,8 +198,7 @@ namespace MilaVia.Views.Account
             foreach (TreeNode tn in TreeView1.Nodes)
             {
                 // tn.Value goes into the filter unquoted, so FunID is compared as a number.
-                if (dt.Select("FunID=" + tn.Value).Length > 0)
-                    tn.Checked = true;
+                tn.Checked = dt.Select("FunID=" + tn.Value).Length > 0;
                 if (tn.ChildNodes.Count > 0)
                     BindChildTree(dt, tn);
             }
@@ -209,8 +208,7 @@ namespace MilaVia.Views.Account
         {
             foreach (TreeNode tn in ParentNode.ChildNodes)
             {
-                if (table.Select("FunID=" + tn.Value).Length > 0)
-                    tn.Checked = true;
+                tn.Checked = table.Select("FunID=" + tn.Value).Length > 0;
                 if (tn.ChildNodes.Count > 0)
                     BindChildTree(table, tn);
             }
@@ -377,6 +375,35 @@ namespace MilaVia.Views.Account
         }
         #endregion
 
+        /// <summary>
+        /// 保存功能权限: with a user chosen, the user's SY_FunctionInUser rows become the ticks that differ
+        /// from the functions of the user's own role (IsOwn 1 for a ticked function the role lacks, IsOwn 0
+        /// for one of its functions left unticked); else the chosen role's functions become the ticked ones.
+        /// </summary>
+        protected void btnTreeUpdate_Click(object sender, EventArgs e)
+        {
+            object userID = ViewState["UserID"], roleID = ViewState["RoleID"];
+            string roleFun = "Select [funID] from [SY_FunctionInRole] where RoleID in (Select RoleID from aspnet_UsersInRoles where UserID=@p0)";
+            if (userID != null)
+                ado.ExecuteNonQuery("Delete from [SY_FunctionInUser] where UserID=@p0", userID);
+            else if (roleID != null)
+                ado.ExecuteNonQuery("Delete from [SY_FunctionInRole] where RoleID=@p0", roleID);
+            else
+                return;
+            ViewAllTreeNode();
+            List<string> ticked = new List<string>(ids.Split(','));
+            // The root node 功能分类 (value 0) is not in SY_Function, so it is never saved.
+            foreach (DataRow row in ado.ExecuteDataset("Select [funID] from [SY_Function]").Tables[0].Rows)
+            {
+                bool own = ticked.Contains(row["funID"].ToString());
+                if (userID != null && own)
+                    ado.ExecuteNonQuery("Insert into [SY_FunctionInUser] (UserID,funID,IsOwn) Select @p0,funID,1 from [SY_Function] where funID=@p1 and funID not in (" + roleFun + ")", userID, row["funID"]);
+                else if (userID != null)
+                    ado.ExecuteNonQuery("Insert into [SY_FunctionInUser] (UserID,funID,IsOwn) Select @p0,funID,0 from [SY_Function] where funID=@p1 and funID in (" + roleFun + ")", userID, row["funID"]);
+                else if (own)
+                    ado.ExecuteNonQuery("Insert into [SY_FunctionInRole] (RoleID,funID) values (@p0,@p1)", roleID, row["funID"]);
+            }
+        }
 
         /// <summary>
         /// Collects ticked funIDs depth-first as a comma list, e.g. ticks on 3 and 7 give "3,7";
