@@ -1,4 +1,6 @@
+using System;
 using System.Net;
+using MilaVia.DB;
 using Xunit;
 
 namespace MilaVia.Tests
@@ -26,13 +28,21 @@ namespace MilaVia.Tests
         }
 
         [Fact]
-        public void AnonymousAdminRequestGoesToTheLoginForm()
+        public void AnonymousOrNonAdminRequestGoesToTheLoginForm()
         {
             Site site = new Site();
             string page = site.Get("/Admin/Role/0");
             Assert.Equal("/Account/Login", site.LastResponse.RequestMessage.RequestUri.AbsolutePath);
             Assert.Contains("name=\"userName\"", page);
             Assert.Contains("Welcome to ASP.NET MVC!", site.Get("/Home/Index"));
+
+            Site.SignedIn().CreateUser("plainuser1", "普通用户");
+            Site plain = Site.SignedIn("plainuser1", "secret1");
+            Assert.Equal("/Account/Login", plain.LastResponse.RequestMessage.RequestUri.AbsolutePath);
+            plain.CreateUser("plainboss1", "管理员");
+            Assert.Equal("/Account/Login", plain.LastResponse.RequestMessage.RequestUri.AbsolutePath);
+            Assert.Equal(0, Convert.ToInt32(AdoHelper.Instance.ExecuteScalar("Select count(*) from aspnet_Users where UserName='plainboss1'")));
+            Assert.Contains("name=\"userName\"", plain.Get("/Views/Account/iFunction.aspx"));
         }
 
         [Fact]

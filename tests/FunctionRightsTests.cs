@@ -97,6 +97,9 @@ namespace MilaVia.Tests
             Assert.Equal(user, Service("SrvFunction.asmx/GetMzTVForUserName", "UserName", "service1"));
             Assert.Equal(user, Service("SrvFunction.asmx/GetMzTVForUser", "UserID", id));
             Assert.Equal(user, Service("SrvFunction.asmx/GetMzTVForUserAndRole", "UserID", id, "RoleID", "6d1f0c2e-0a4b-4c1e-9a51-000000000002"));
+            Sql("Delete from aspnet_UsersInRoles where UserId=@p0", id);
+            Assert.Equal(new[] { "tree.nodes[\"1_4\"] = \"text:网站配置;\"" }, Nodes(site.Get("/Admin/SelectFunctionForUser/" + Site.Enc("service1"))));
+            Assert.Empty(Service("SrvFunction.asmx/GetMzTVForUserName", "UserName", "nosuch1"));
         }
 
         /// <summary>The form's fields as a browser would post them, with the event named; an extra field whose value is null is left out.</summary>

@@ -81,15 +81,16 @@ namespace MilaVia.Tests
             User.Instance.Add("setter1", "other9", "other@mail.test", out status);
             Assert.Equal(MembershipCreateStatus.DuplicateUserName, status);
             ProfileInfo profile = new ProfileInfo("m", "t", "新名", "c", true, true, "a", "p");
-            User.Instance.Set(profile, "setter1", "set1@mail.test", Site.Enc("first1"), Site.Enc("second2"));
+            Assert.True(User.Instance.Set(profile, "setter1", "set1@mail.test", "first1", "second2"));
             UserInfo info = User.Instance.Get("setter1");
             Assert.Equal(new[] { "second2", "set1@mail.test", "新名", "True" }, new[] { info.Password, info.membershipUser.Email, info.ProfileInfo.RealityName, info.ProfileInfo.IsStoped.ToString() });
-            User.Instance.Set(new ProfileInfo("m", "t", "三名", "c", false, false, "a", "p"), "setter1", Site.Enc("second2"), Site.Enc("third3"));
+            Assert.True(User.Instance.Set(new ProfileInfo("m", "t", "三名", "c", false, false, "a", "p"), "setter1", "second2", "third3"));
             info = User.Instance.Get("setter1");
             Assert.Equal(new[] { "third3", "三名" }, new[] { info.Password, info.ProfileInfo.RealityName });
-            User.Instance.Set("setter1", Site.Enc("third3"), Site.Enc("fourth4"));
+            Assert.False(User.Instance.Set(new ProfileInfo("m", "t", "错名", "c", false, false, "a", "p"), "setter1", "wrong3", "never3"));
+            Assert.True(User.Instance.Set("setter1", "third3", "fourth4"));
             Assert.Equal("fourth4", User.Instance.Get("setter1").Password);
-            User.Instance.Set("setter1", Site.Enc("fourth4"), Site.Enc("fifth5"), "set5@mail.test");
+            Assert.True(User.Instance.Set("setter1", "fourth4", "fifth5", "set5@mail.test"));
             info = User.Instance.Get("setter1");
             Assert.Equal(new[] { "fifth5", "set5@mail.test" }, new[] { info.Password, info.membershipUser.Email });
             User.Instance.Set(new ProfileInfo("m", "t", "六名", "c", false, false, "a", "p"), "setter1", "set6@mail.test");
@@ -110,6 +111,7 @@ namespace MilaVia.Tests
         [Fact]
         public void RoleListLeavesOutTheNamedRoles()
         {
+            if (!Roles.RoleExists("用户")) Roles.CreateRole("用户");
             string[] all = Roles.GetAllRoles();
             Assert.Equal(all, Role.Instance.GetRoleList().Select(i => i.Value));
             Assert.Equal(all.Where(r => r != "管理员" && r != "vip用户"), Role.Instance.GetRoleList("管理员", "vip用户").Select(i => i.Text));

@@ -55,12 +55,18 @@ namespace MilaVia.Tests
             Assert.Equal("最多只能有三个管理员，请选择其它角色!", message);
             Assert.Equal(3, Convert.ToInt32(AdoHelper.Instance.ExecuteScalar(
                 "Select count(*) from aspnet_UsersInRoles where RoleId='6d1f0c2e-0a4b-4c1e-9a51-000000000001'")));
+            string boss = (string)AdoHelper.Instance.ExecuteScalar("Select u.UserName from aspnet_Users u join aspnet_UsersInRoles ur on ur.UserId=u.UserId"
+                + " where ur.RoleId='6d1f0c2e-0a4b-4c1e-9a51-000000000001' and u.UserName<>'admin'");
+            Assert.Equal("用户信息编辑成功", Site.Message(site.Post("/Admin/UserEditor", "UserName", boss, "OldPassWord", "secret1", "PassWord", "secret1",
+                "UserType", "管理员", "Email", boss + "@mail.test", "IsAudited", "false", "IsStoped", "false")));
         }
 
         [Fact]
         public void EditsAUserWhoThenSignsInWithTheNewPassword()
         {
             site.CreateUser("edit1", "vip用户");
+            Assert.Equal("密码修改失败，旧密码不正确!", Site.Message(site.Post("/Admin/UserEditor", "UserName", "edit1", "OldPassWord", "wrong1",
+                "PassWord", "never9", "UserType", "vip用户", "Email", "edit1@mail.test", "IsAudited", "false", "IsStoped", "false")));
             Assert.Equal("用户信息编辑成功", Site.Message(site.Post("/Admin/UserEditor", "UserName", "edit1", "OldPassWord", "secret1",
                 "PassWord", "changed9", "RealityName", "新名字", "UserType", "普通用户", "Tele", "1", "Mobile", "2", "Corporation", "3",
                 "Email", "edited1@mail.test", "IsAudited", "false", "IsStoped", "true", "Address", "4", "PostCode", "5")));
@@ -70,7 +76,7 @@ namespace MilaVia.Tests
             Assert.Contains("<option selected=\"selected\" value=\"普通用户\">", editor);
             Assert.Contains("<input checked=\"checked\" id=\"IsStoped\"", editor);
             Site user = Site.SignedIn("edit1", "changed9");
-            Assert.Equal("/Admin/Index", user.LastResponse.RequestMessage.RequestUri.AbsolutePath);
+            Assert.Equal("/Account/Login?ReturnUrl=%2fAdmin%2fIndex", user.LastResponse.RequestMessage.RequestUri.PathAndQuery);
         }
 
         [Fact]

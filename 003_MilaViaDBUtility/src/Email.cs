@@ -52,6 +52,11 @@ namespace MilaVia.DBUtility
             {
                 return mail.SendFailMessage + ex.Message;
             }
+            finally
+            {
+                message.Dispose();
+                smtp.Dispose();
+            }
         }
 
         public EmailInfo ReadEmail(string filePath)

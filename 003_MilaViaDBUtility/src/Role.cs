@@ -37,12 +37,12 @@ namespace MilaVia.DBUtility
             {
                 foreach (string temp in roleNameCollection)
                 {
-                    strTemp += temp;
+                    strTemp += "|" + temp + "|";
                 }
                 strTemp = strTemp.ToLower();
                 foreach (string temp in Roles.GetAllRoles())
                 {
-                    if (strTemp.Contains(temp.ToLower()))
+                    if (strTemp.Contains("|" + temp.ToLower() + "|"))
                         continue;
 
                     SelectListItem sl = new SelectListItem();

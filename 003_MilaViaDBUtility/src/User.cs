@@ -105,17 +105,19 @@ namespace MilaVia.DBUtility
         /// <param name="newPassword">访问的用户新密码</param>
         /// <param name="email">邮箱</param>
         /// <param name="profileInfo">Profile配置文件</param>
-        public void Set(ProfileInfo profileInfo, string userName, string email,string oldPassword,string newPassword)
+        /// <returns>密码是否修改成功</returns>
+        public bool Set(ProfileInfo profileInfo, string userName, string email,string oldPassword,string newPassword)
         {
             //取得对应的用户名成员
             MembershipUser membershipUser = Membership.GetUser(userName, true);
             //设置成员的Email
             membershipUser.Email = email;
             Membership.UpdateUser(membershipUser);
-            //更改成员的密码
-            membershipUser.ChangePassword(oldPassword, newPassword);
+            //更改成员的密码-密码加密
+            if (!membershipUser.ChangePassword(PassWordHelper.Instance.Encrypt_DES_String(oldPassword), PassWordHelper.Instance.Encrypt_DES_String(newPassword))) return false;
             //添加Profile配置文件信息
             MilaVia.DBUtility.Profile.Instance.Add(userName, profileInfo);
+            return true;
         }
 
         /// <summary>
@@ -125,14 +127,16 @@ namespace MilaVia.DBUtility
         /// <param name="oldPassword">访问的用户旧密码</param>
         /// <param name="newPassword">访问的用户新密码</param>
         /// <param name="profileInfo">Profile配置文件</param>
-        public void Set(ProfileInfo profileInfo, string userName,string oldPassword,string newPassword)
+        /// <returns>密码是否修改成功</returns>
+        public bool Set(ProfileInfo profileInfo, string userName,string oldPassword,string newPassword)
         {
             //取得对应的用户名成员
             MembershipUser membershipUser = Membership.GetUser(userName, true);
-            //更改成员的密码
-            membershipUser.ChangePassword(oldPassword, newPassword);
+            //更改成员的密码-密码加密
+            if (!membershipUser.ChangePassword(PassWordHelper.Instance.Encrypt_DES_String(oldPassword), PassWordHelper.Instance.Encrypt_DES_String(newPassword))) return false;
             //添加Profile配置文件信息
             MilaVia.DBUtility.Profile.Instance.Add(userName, profileInfo);
+            return true;
         }
 
         /// <summary>
@@ -140,12 +144,13 @@ namespace MilaVia.DBUtility
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="newPassword">访问的用户新密码</param>
-        public void Set(string userName, string oldPassword, string newPassword)
+        /// <returns>密码是否修改成功</returns>
+        public bool Set(string userName, string oldPassword, string newPassword)
         {
             //取得对应的用户名成员
             MembershipUser membershipUser = Membership.GetUser(userName, true);
-            //更改成员的密码
-            membershipUser.ChangePassword(oldPassword, newPassword);
+            //更改成员的密码-密码加密
+            return membershipUser.ChangePassword(PassWordHelper.Instance.Encrypt_DES_String(oldPassword), PassWordHelper.Instance.Encrypt_DES_String(newPassword));
         }
 
         /// <summary>
@@ -154,15 +159,16 @@ namespace MilaVia.DBUtility
         /// <param name="userName">访问的用户名</param>
         /// <param name="newPassword">访问的用户新密码</param>
         /// <param name="email">邮件地址</param>
-        public void Set(string userName, string oldPassword, string newPassword,string email)
+        /// <returns>密码是否修改成功</returns>
+        public bool Set(string userName, string oldPassword, string newPassword,string email)
         {
             //取得对应的用户名成员
             MembershipUser membershipUser = Membership.GetUser(userName, true);
             //设置成员的Email
             membershipUser.Email = email;
             Membership.UpdateUser(membershipUser);
-            //更改成员的密码
-            membershipUser.ChangePassword(oldPassword, newPassword);
+            //更改成员的密码-密码加密
+            return membershipUser.ChangePassword(PassWordHelper.Instance.Encrypt_DES_String(oldPassword), PassWordHelper.Instance.Encrypt_DES_String(newPassword));
         }
 
         /// <summary>
@@ -249,8 +255,8 @@ namespace MilaVia.DBUtility
         /// <returns>UserInfo实例类</returns>
         public UserInfo Get(MembershipUser membershipUser)
         {
-            //判断是否已经被锁定：错误尝试数锁定账户-24小时
-            if (membershipUser.IsLockedOut) membershipUser.UnlockUser();
+            //判断是否已经被锁定：错误尝试数锁定账户-24小时后解锁
+            if (membershipUser.IsLockedOut && membershipUser.LastLockoutDate.AddHours(24) < DateTime.Now) membershipUser.UnlockUser();
             //获取用户
             UserInfo userInfo = new UserInfo();
             userInfo.membershipUser = membershipUser;

@@ -16,6 +16,7 @@ using MilaVia.WebServices;
 namespace MilaVia.Controllers
 {
     [HandleError]
+    [Authorize(Roles = "管理员")]
     public class AdminController : Controller
     {
         private Models.MilaViaDBDataContext MilaViaDBDataContext = new Models.MilaViaDBDataContext();
@@ -126,7 +127,7 @@ namespace MilaVia.Controllers
                 ModelState.AddModelError("_FORM", "请选择用户类别!.");
                 return View();
             }
-            if (UserType == "管理员")
+            if (UserType == "管理员" && !Roles.IsUserInRole(UserName, "管理员"))
             {
                 if (Roles.GetUsersInRole("管理员").Length >= 3)
                 {
@@ -152,7 +153,11 @@ namespace MilaVia.Controllers
             MembershipUser.Email = Email;
             Membership.UpdateUser(MembershipUser);
 
-            MembershipUser.ChangePassword(psHelper.Encrypt_DES_String(OldPassWord), psHelper.Encrypt_DES_String(PassWord));
+            if (!MembershipUser.ChangePassword(psHelper.Encrypt_DES_String(OldPassWord), psHelper.Encrypt_DES_String(PassWord)))
+            {
+                ModelState.AddModelError("_FORM", "密码修改失败，旧密码不正确!");
+                return View();
+            }
             Membership.UpdateUser(MembershipUser);
 
             Profileinfo = new ProfileInfo(Mobile, Tele, RealityName, Corporation, IsAudited, IsStoped, Address, PostCode);
@@ -320,7 +325,7 @@ namespace MilaVia.Controllers
             id = psHelper.Decrypt_DES_String(id);
 
             string roles = "管理员|vip用户|普通用户";
-            if (roles.Contains(id.ToLower()))
+            if (roles.Split('|').Contains(id.ToLower()))
             {
                 return RedirectToAction("Empty", new { id = psHelper.Encrypt_DES_String("不能删除三个内置的角色!") });
             }

@@ -28,7 +28,7 @@ namespace MilaVia.WebServices
         public string GetMzTVForUser(string UserID)
         {
             string sql2 = "Select RoleID from dbo.aspnet_UsersInRoles where UserID='" + EscapeSql(UserID) + "'";
-            string roleID = ado.ExecuteScalar(sql2).ToString();
+            string roleID = Convert.ToString(ado.ExecuteScalar(sql2));
 
             return GetMzTVForUser(UserID, roleID);
         }
@@ -41,7 +41,7 @@ namespace MilaVia.WebServices
         public string GetMzTVForUserName(string UserName)
         {
             string sql2 = "Select UserID from aspnet_Users where UserName='" + EscapeSql(UserName) + "'";
-            string userID = ado.ExecuteScalar(sql2).ToString();
+            string userID = Convert.ToString(ado.ExecuteScalar(sql2));
 
             return GetMzTVForUser(userID);
         }
@@ -77,7 +77,7 @@ namespace MilaVia.WebServices
         public string GetMzTVForRoleName(string RoleName)
         {
             string sql2 = "Select RoleID from aspnet_Roles where RoleName='" + EscapeSql(RoleName) + "'";
-            string roleID = ado.ExecuteScalar(sql2).ToString();
+            string roleID = Convert.ToString(ado.ExecuteScalar(sql2));
 
             return GetMzTVForRole(roleID);
         }

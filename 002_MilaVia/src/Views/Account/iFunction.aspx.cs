@@ -278,6 +278,7 @@ namespace MilaVia.Views.Account
             WebGridView.WebGridView gvw = sender as WebGridView.WebGridView;
 
             GridViewRow pagerRow3 = gvw.BottomPagerRow;//获取底部行
+            if (pagerRow3 == null) return;//没有数据时没有分页行
             LinkButton first = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnFirst");
             //获取第1页LinkButton
             LinkButton prev = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnPrev");
