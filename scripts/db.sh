@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the MariaDB stand-in for SQL Server (127.0.0.1 only, MSSQL mode, database dbo) in .data/mariadb;
-# with --fresh, or on first start, loads it anew from 002_MilaVia/src/App_Data/MilaVia.sql.
+# with --fresh, or on first start, loads it anew from MilaVia/App_Data/MilaVia.sql.
 set -e
 . "$(dirname "$0")/settings.sh"
 db="$data/mariadb"
@@ -22,5 +22,5 @@ CREATE DATABASE dbo CHARACTER SET utf8mb4;
 CREATE USER milavia@'127.0.0.1' IDENTIFIED BY 'milavia';
 GRANT ALL ON dbo.* TO milavia@'127.0.0.1';
 SQL
-  mariadb --socket="$db/mysql.sock" -uroot --default-character-set=utf8mb4 dbo < "$top/002_MilaVia/src/App_Data/MilaVia.sql"
+  mariadb --socket="$db/mysql.sock" -uroot --default-character-set=utf8mb4 dbo < "$top/MilaVia/App_Data/MilaVia.sql"
 fi

@@ -1,4 +1,4 @@
-# Settings shared by the scripts. The connection strings of 002_MilaVia/src/Web.config and
+# Settings shared by the scripts. The connection strings of MilaVia/Web.config and
 # tests/app.config name the same database port.
 top=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 data="$top/.data"

@@ -1,14 +1,14 @@
 #!/usr/bin/env bash
-# Builds the site, starts the database (scripts/db.sh, which takes --fresh), then serves 002_MilaVia/src
+# Builds the site, starts the database (scripts/db.sh, which takes --fresh), then serves MilaVia
 # with fastcgi-mono-server4 behind nginx at http://127.0.0.1:$SITE_PORT/. scripts/stop.sh ends it all.
 set -e
 . "$(dirname "$0")/settings.sh"
 mkdir -p "$data"
-dotnet build "$top/002_MilaVia/MilaVia.csproj" -nologo -v q
+dotnet build "$top/MilaVia/MilaVia.csproj" -nologo -v q
 "$top/scripts/db.sh" "$@"
 if [ ! -f "$data/fastcgi.pid" ]; then
   rm -f "$data/fastcgi.sock"
-  MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/002_MilaVia/src" /socket=unix:"$data/fastcgi.sock" \
+  MONO_IOMAP=all fastcgi-mono-server4 /applications=/:"$top/MilaVia" /socket=unix:"$data/fastcgi.sock" \
     /logfile="$data/fastcgi.log" > "$data/fastcgi.out" 2>&1 &
   echo $! > "$data/fastcgi.pid"
   cat > "$data/nginx.conf" <<CONF
@@ -21,7 +21,7 @@ http {
   client_body_temp_path $data/nginx-body;
   server {
     listen 127.0.0.1:$SITE_PORT;
-    root $top/002_MilaVia/src;
+    root $top/MilaVia;
     location = /Scripts/MzTreeView.js { default_type application/javascript; alias $top/stubs/MzTreeView.js; }
     location / {
       include /etc/nginx/fastcgi_params;

@@ -5,7 +5,7 @@
 [ ! -f "$data/fastcgi.pid" ] && [ ! -f "$data/mariadb.pid" ] || { echo "the site or database is running: scripts/stop.sh first"; exit 1; }
 set -e
 dotnet build "$top/tests/MilaVia.Tests.csproj" -nologo -v q
-rm -rf "$top/002_MilaVia/src/Files/Admin/"*.xml
+rm -rf "$top/MilaVia/Files/Admin/"*.xml
 "$top/scripts/start.sh" --fresh
 trap '"$top/scripts/stop.sh"' EXIT
 set +e

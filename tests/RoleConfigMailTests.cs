@@ -7,7 +7,7 @@ namespace MilaVia.Tests
 {
     public class RoleConfigMailTests
     {
-        private static readonly string AdminFiles = Path.Combine(Path.GetDirectoryName(typeof(RoleConfigMailTests).Assembly.Location), "../../002_MilaVia/src/Files/Admin/");
+        private static readonly string AdminFiles = Path.Combine(Path.GetDirectoryName(typeof(RoleConfigMailTests).Assembly.Location), "../../MilaVia/Files/Admin/");
         private readonly Site site = Site.SignedIn();
 
         private string CreateRole(string name)
