@@ -26,7 +26,7 @@ namespace MilaVia.DBUtility
         }
 
         /// <summary>
-        /// 重写Membership添加Yser的方法-密码加密
+        /// 重写Membership添加User的方法-密码加密
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="passWord">访问的用户密码</param>
@@ -38,7 +38,7 @@ namespace MilaVia.DBUtility
         }
 
         /// <summary>
-        /// 重写Membership添加Yser的方法-密码加密
+        /// 重写Membership添加User的方法-密码加密
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="passWord">访问的用户密码</param>
@@ -50,7 +50,7 @@ namespace MilaVia.DBUtility
         }
 
         /// <summary>
-        /// 重写Membership添加Yser的方法-密码加密
+        /// 重写Membership添加User的方法-密码加密
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="passWord">访问的用户密码</param>
@@ -68,7 +68,7 @@ namespace MilaVia.DBUtility
         }
 
         /// <summary>
-        /// 重写Membership添加Yser的方法-密码加密
+        /// 重写Membership添加User的方法-密码加密
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="passWord">访问的用户密码</param>
@@ -81,7 +81,7 @@ namespace MilaVia.DBUtility
         }
 
         /// <summary>
-        /// 重写Membership添加Yser的方法-密码加密
+        /// 重写Membership添加User的方法-密码加密
         /// </summary>
         /// <param name="userName">访问的用户名</param>
         /// <param name="passWord">访问的用户密码</param>
@@ -269,7 +269,7 @@ namespace MilaVia.DBUtility
         /// <summary>
         /// 获取所有用户-默认不分页
         /// </summary>
-        /// <returns>Yser实体类集合</returns>
+        /// <returns>User实体类集合</returns>
         public IList<UserInfo> All()
         {
             MembershipUserCollection membershipUserCollection = Membership.GetAllUsers();

@@ -6,9 +6,9 @@ using System.Web.Profile;
 namespace MilaVia.DBUtility
 {
     /// <summary>
-    ///Yser类  users
+    ///User实体类  UserEntity
     /// </summary>
-    public class User1
+    public class UserEntity
     {
         private Guid _UserId;
         private Guid _RoleId;
@@ -25,7 +25,7 @@ namespace MilaVia.DBUtility
         private DateTime _CreateDate;
         private DateTime _LastLoginDate;
 
-        public User1()
+        public UserEntity()
         { }
 
         #region 用户数据库表 基本字段
