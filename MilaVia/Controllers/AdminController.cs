@@ -32,12 +32,12 @@ namespace MilaVia.Controllers
             if (Request["page"] != null)
             {
                 ViewData["page"] = SQLHelper.Pager(Request.RawUrl.Substring(0, Request.RawUrl.IndexOf("?")), Convert.ToInt32(Request["page"]), AllUser.Count(), pageSize, pageCount);
-                AllUser = AllUser.Skip((Convert.ToInt32(Request["page"]) - 1) * 5).Take(5).ToList();
+                AllUser = AllUser.Skip((Convert.ToInt32(Request["page"]) - 1) * pageSize).Take(pageSize).ToList();
             }
             else
             {
                 ViewData["page"] = SQLHelper.Pager(Request.RawUrl, 1, AllUser.Count(), pageSize, pageCount);
-                AllUser = AllUser.Skip(0).Take(5).ToList();
+                AllUser = AllUser.Skip(0).Take(pageSize).ToList();
             }
             ViewData["AllUser"] = AllUser;
             return View();
