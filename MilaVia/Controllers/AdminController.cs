@@ -56,7 +56,7 @@ namespace MilaVia.Controllers
         public ActionResult CreateUser(string UserName, string RealityName, string UserType, string PassWord, string Tele, string Mobile, string Corporation, string Email, bool IsAudited, bool IsStoped, string Address, string PostCode)
         {
             string filePath = AppDomain.CurrentDomain.BaseDirectory + "Files/Admin/Email.xml";
-            MembershipCreateStatus MembershipCreateStatus;
+            MembershipCreateStatus createStatus;
             ProfileInfo profileinfo;
             if (Membership.GetUser(UserName) != null)
             {
@@ -92,14 +92,14 @@ namespace MilaVia.Controllers
 
 
             profileinfo = new ProfileInfo(Mobile, Tele, RealityName, Corporation, IsAudited, IsStoped, Address, PostCode);
-            DBUtility.User.Instance.Add(UserName, PassWord, Email, profileinfo, out MembershipCreateStatus);
-            if (MembershipCreateStatus == System.Web.Security.MembershipCreateStatus.Success)
+            DBUtility.User.Instance.Add(UserName, PassWord, Email, profileinfo, out createStatus);
+            if (createStatus == MembershipCreateStatus.Success)
             {
                 Roles.AddUserToRole(UserName, UserType);
             }
             else
             {
-                ModelState.AddModelError("_FORM", DBUtility.User.Instance.ErrorCodeToString(MembershipCreateStatus));
+                ModelState.AddModelError("_FORM", DBUtility.User.Instance.ErrorCodeToString(createStatus));
                 return View();
             }
             return RedirectToAction("Empty", new { id = psHelper.Encrypt_DES_String("添加用户成功") });
