@@ -27,8 +27,8 @@ namespace MilaVia.WebServices
         [WebMethod]
         public string GetMzTVForUser(string UserID)
         {
-            string sql2 = "Select RoleID from dbo.aspnet_UsersInRoles where UserID='" + EscapeSql(UserID) + "'";
-            string roleID = Convert.ToString(ado.ExecuteScalar(sql2));
+            string sql = "Select RoleID from dbo.aspnet_UsersInRoles where UserID='" + EscapeSql(UserID) + "'";
+            string roleID = Convert.ToString(ado.ExecuteScalar(sql));
 
             return GetMzTVForUser(UserID, roleID);
         }
@@ -40,8 +40,8 @@ namespace MilaVia.WebServices
         [WebMethod]
         public string GetMzTVForUserName(string UserName)
         {
-            string sql2 = "Select UserID from aspnet_Users where UserName='" + EscapeSql(UserName) + "'";
-            string userID = Convert.ToString(ado.ExecuteScalar(sql2));
+            string sql = "Select UserID from aspnet_Users where UserName='" + EscapeSql(UserName) + "'";
+            string userID = Convert.ToString(ado.ExecuteScalar(sql));
 
             return GetMzTVForUser(userID);
         }
@@ -53,19 +53,19 @@ namespace MilaVia.WebServices
         [WebMethod(MessageName = "GetMzTVForUserAndRole")]
         public string GetMzTVForUser(string UserID, string RoleID)
         {
-            string ss = "";
+            string treeString = "";
 
             DataTable table = GetUserFun(UserID, GetRoleFun(RoleID));
 
             foreach (DataRow dw in table.Rows)
             {
-                ss += "\r\n     tree.nodes[\"" + dw["parentID"].ToString() + "_" + dw["funID"].ToString() + "\"] = ";
-                ss += "\"text:" + dw["funName"].ToString() + ";\"";
+                treeString += "\r\n     tree.nodes[\"" + dw["parentID"].ToString() + "_" + dw["funID"].ToString() + "\"] = ";
+                treeString += "\"text:" + dw["funName"].ToString() + ";\"";
             }
 
             table.Dispose();
 
-            return ss;
+            return treeString;
         }
 
 
@@ -76,8 +76,8 @@ namespace MilaVia.WebServices
         [WebMethod]
         public string GetMzTVForRoleName(string RoleName)
         {
-            string sql2 = "Select RoleID from aspnet_Roles where RoleName='" + EscapeSql(RoleName) + "'";
-            string roleID = Convert.ToString(ado.ExecuteScalar(sql2));
+            string sql = "Select RoleID from aspnet_Roles where RoleName='" + EscapeSql(RoleName) + "'";
+            string roleID = Convert.ToString(ado.ExecuteScalar(sql));
 
             return GetMzTVForRole(roleID);
         }
@@ -90,19 +90,19 @@ namespace MilaVia.WebServices
         public string GetMzTVForRole(string RoleID)
         {
 
-            string ss = "";
+            string treeString = "";
 
             DataTable table = GetRoleFun(RoleID);
 
             foreach (DataRow dw in table.Rows)
             {
-                ss += "\r\n     tree.nodes[\"" + dw["parentID"].ToString() + "_" + dw["funID"].ToString() + "\"] = ";
-                ss += "\"text:" + dw["funName"].ToString() + ";\"";
+                treeString += "\r\n     tree.nodes[\"" + dw["parentID"].ToString() + "_" + dw["funID"].ToString() + "\"] = ";
+                treeString += "\"text:" + dw["funName"].ToString() + ";\"";
             }
 
             table.Dispose();
 
-            return ss;
+            return treeString;
         }
 
         private DataTable GetRoleFun(string RoleID)
