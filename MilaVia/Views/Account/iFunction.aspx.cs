@@ -162,18 +162,18 @@ namespace MilaVia.Views.Account
             DataTable dt = ado.ExecuteDataset(sql).Tables[0];
             TreeNode rootnode = new TreeNode();
             rootnode.Text = "功能分类";
-            // "0" is the parentID of top-level functions; AddNote starts from it.
+            // "0" is the parentID of top-level functions; AddNode starts from it.
             rootnode.Value = "0";
             TreeView1.Nodes.Add(rootnode);
 
-            AddNote(dt, "0", rootnode);
+            AddNode(dt, "0", rootnode);
         }
 
         /// <summary>
         /// Recursive; ParentID goes into the filter unquoted, so it must be numeric, and parentID
         /// links must form a tree, since a cycle would recurse without end.
         /// </summary>
-        public void AddNote(DataTable table, string ParentID, TreeNode parentNode)
+        public void AddNode(DataTable table, string ParentID, TreeNode parentNode)
         {
             DataRow[] rows = table.Select("ParentID=" + ParentID);
             for (int i = 0; i < rows.Length; i++)
@@ -183,7 +183,7 @@ namespace MilaVia.Views.Account
                 node.Text = rowItem["funName"].ToString();
                 node.Value = rowItem["funID"].ToString();
                 parentNode.ChildNodes.Add(node);
-                AddNote(table, rowItem["funID"].ToString(), node);
+                AddNode(table, rowItem["funID"].ToString(), node);
             }
         }
 
@@ -277,15 +277,15 @@ namespace MilaVia.Views.Account
             // Uses sender rather than a field, so the same handler can serve either grid.
             WebGridView.WebGridView gvw = sender as WebGridView.WebGridView;
 
-            GridViewRow pagerRow3 = gvw.BottomPagerRow;//获取底部行
-            if (pagerRow3 == null) return;//没有数据时没有分页行
-            LinkButton first = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnFirst");
+            GridViewRow pagerRow = gvw.BottomPagerRow;//获取底部行
+            if (pagerRow == null) return;//没有数据时没有分页行
+            LinkButton first = (LinkButton)pagerRow.Cells[0].FindControl("linkBtnFirst");
             //获取第1页LinkButton
-            LinkButton prev = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnPrev");
+            LinkButton prev = (LinkButton)pagerRow.Cells[0].FindControl("linkBtnPrev");
             //获取前一页LinkButton
-            LinkButton next = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnNext");
+            LinkButton next = (LinkButton)pagerRow.Cells[0].FindControl("linkBtnNext");
             //获取下一页LinkButton
-            LinkButton last = (LinkButton)pagerRow3.Cells[0].FindControl("linkBtnLast");
+            LinkButton last = (LinkButton)pagerRow.Cells[0].FindControl("linkBtnLast");
             //获取最后一页LinkButton
 
             if (gvw.PageIndex == 0)
@@ -316,9 +316,9 @@ namespace MilaVia.Views.Account
             }
 
             //如果存在控件，则它不为空引用。如果不存在则为空引用 
-            DropDownList pageList = (DropDownList)pagerRow3.Cells[0].FindControl("PageDropDownList");
+            DropDownList pageList = (DropDownList)pagerRow.Cells[0].FindControl("PageDropDownList");
             //获取分页下拉列表
-            Label pageLabel = (Label)pagerRow3.Cells[0].FindControl("CurrentPageLabel");
+            Label pageLabel = (Label)pagerRow.Cells[0].FindControl("CurrentPageLabel");
             //获取要显示记录条数的Label内容
             if (pageList != null)
             {
