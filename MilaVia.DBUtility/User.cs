@@ -368,15 +368,15 @@ namespace MilaVia.DBUtility
         /// <param name="filePath">被过滤的用户名的存储路径如: ~/App_Data/User/filename.xml</param>
         public void WriteRegisterUserName(string userNameString, string filePath)
         {
-            string[] roleArray = userNameString.Split('|');
-            if (roleArray == null) return;
-            if (roleArray.Length == 0) return;
+            string[] userNameArray = userNameString.Split('|');
+            if (userNameArray == null) return;
+            if (userNameArray.Length == 0) return;
 
             DataTable dt = new DataTable("xmlTableName");
-            //[Role]表
+            //UserName列
             dt.Columns.Add(new DataColumn("UserName", typeof(string)));
            
-            foreach (string str in roleArray)
+            foreach (string str in userNameArray)
             {
                 if (str.Trim() == "")
                     continue;
@@ -397,12 +397,12 @@ namespace MilaVia.DBUtility
         /// <param name="filePath">被过滤的用户名的存储路径如: ~/App_Data/User/filename.xml</param>
         public string ReadRegisterUserName(string filePath)
         {
-            DataTable dtRegisterRole = XmlTooltip.Instance.ReadXmlToDataTable(filePath);
-            if (dtRegisterRole == null) return "";
-            if (dtRegisterRole.Rows.Count == 0) return "";
+            DataTable dtRegisterName = XmlTooltip.Instance.ReadXmlToDataTable(filePath);
+            if (dtRegisterName == null) return "";
+            if (dtRegisterName.Rows.Count == 0) return "";
 
             StringBuilder strTemp = new StringBuilder();
-            foreach (DataRow dr in dtRegisterRole.Rows)
+            foreach (DataRow dr in dtRegisterName.Rows)
             {
                 strTemp.Append(PassWordHelper.Instance.Decrypt_DES_String(dr[0].ToString()));
                 strTemp.Append('|');
