@@ -57,12 +57,12 @@ namespace MilaVia.DBUtility
         /// <param name="email">邮箱</param>
         /// <param name="passwordQuestion">密码问题</param>
         /// <param name="passwordAnswer">密码回答</param>
-        /// <param name="isApprover">是否授权</param>
+        /// <param name="isApproved">是否授权</param>
         /// <param name="membershipCreateStatus">返回结果编码</param>
-        public void Add(string userName, string passWord, string email, string passwordQuestion, string passwordAnswer, bool isApprover, out MembershipCreateStatus membershipCreateStatus)
+        public void Add(string userName, string passWord, string email, string passwordQuestion, string passwordAnswer, bool isApproved, out MembershipCreateStatus membershipCreateStatus)
         {
             string passWordEncrypt = PassWordHelper.Instance.Encrypt_DES_String(passWord);
-            MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt,email,passwordQuestion,passwordAnswer, isApprover,  out membershipCreateStatus);
+            MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt,email,passwordQuestion,passwordAnswer, isApproved,  out membershipCreateStatus);
             if (membershipCreateStatus != MembershipCreateStatus.Success) return;
             Membership.UpdateUser(membershipUser);
         }
@@ -88,10 +88,10 @@ namespace MilaVia.DBUtility
         /// <param name="email">邮箱</param>
         /// <param name="profileInfo">Profile配置文件</param>
         /// <param name="membershipCreateStatus">返回结果编码</param>
-        public void Add(string userName, string passWord, string email, string passwordQuestion,string  passwordAnswer,bool  isApprover, ProfileInfo profileInfo, out MembershipCreateStatus membershipCreateStatus)
+        public void Add(string userName, string passWord, string email, string passwordQuestion,string  passwordAnswer,bool  isApproved, ProfileInfo profileInfo, out MembershipCreateStatus membershipCreateStatus)
         {
             string passWordEncrypt = PassWordHelper.Instance.Encrypt_DES_String(passWord);
-            MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt, email, passwordQuestion, passwordAnswer, isApprover, out membershipCreateStatus);
+            MembershipUser membershipUser = Membership.CreateUser(userName, passWordEncrypt, email, passwordQuestion, passwordAnswer, isApproved, out membershipCreateStatus);
             if (membershipCreateStatus != MembershipCreateStatus.Success) return;
             Membership.UpdateUser(membershipUser);
             MilaVia.DBUtility.Profile.Instance.Add(userName, profileInfo);
