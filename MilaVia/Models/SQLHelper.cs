@@ -13,17 +13,17 @@ namespace MilaVia.Models
         }
 
         ///<summary> 
-        /// url:链接地址 
+        /// baseUrl:链接地址 
         /// id:当前页码 
         /// count:记录总数 
         /// size:每页显示数量 
         /// show:显示的分页链接数量 
         ///</summary> 
-        public static string Pager(string url1, int id, int count, int size, int show)
+        public static string Pager(string baseUrl, int id, int count, int size, int show)
         {//拼分页HTML
             string page = "";//分页HTML
             // Adds the page parameter with & when the URL already has a query string, else with ?.
-            string url = (url1.Contains("?")) ? url1 + "&page=" : url1 + "?page=";   
+            string url = (baseUrl.Contains("?")) ? baseUrl + "&page=" : baseUrl + "?page=";   
 
             page += "<a href=\"" + url + 1 + "\"><<</a>";
             if (id != 1) page += "<a href=\"" + url + (id - 1) + "\"><</a>";//当前页不等于第一页时显示上一页按钮
