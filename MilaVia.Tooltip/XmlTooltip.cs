@@ -165,7 +165,7 @@ namespace MilaVia.Tooltip
 						i = Microsoft.Aspnet.Snapin.AspNetManagementUtility.MessageBox(intPtr, Text, Caption, 0x00000006);//显示 Cancel/Retry/Continue = CancelTryContinue ;
 						if (i == 2)
 						{
-							df = DialogResult.Cancel; ;
+							df = DialogResult.Cancel;
 						}
 						else if (i == 10)
 						{
@@ -283,7 +283,7 @@ namespace MilaVia.Tooltip
 						i = Microsoft.Aspnet.Snapin.AspNetManagementUtility.MessageBox(intPtr, Text, Caption, 0x00000006);//显示 Cancel/Retry/Continue = CancelTryContinue ;
 						if (i == 2)
 						{
-							df = DialogResult.Cancel; ;
+							df = DialogResult.Cancel;
 						}
 						else if (i == 10)
 						{

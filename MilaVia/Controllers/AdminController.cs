@@ -175,7 +175,7 @@ namespace MilaVia.Controllers
         #endregion
 
 
-        #region functtion
+        #region function
 
         [Authorize]
         public ActionResult Function()
@@ -241,7 +241,7 @@ namespace MilaVia.Controllers
 
         #endregion
 
-        #region configration
+        #region configuration
 
         [Authorize]
         public ActionResult Config()
