@@ -6,7 +6,7 @@ using System.Web.Profile;
 namespace MilaVia.DBUtility
 {
     /// <summary>
-    ///基本信息实体类  UserBasicInfo
+    ///基本信息实体类  ProfileInfo
     /// </summary>
     public class ProfileInfo
     {
